@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Threading;
-using AppServerBridge;
 using Xunit;
 
 namespace AppServerBridge.Tests
