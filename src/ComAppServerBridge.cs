@@ -64,7 +64,9 @@ namespace AppServerBridge
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replaces the channel without closing the one it held before.
+            // Aborts the channel it held before, often faulted, then replaces it.
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
 
         }
@@ -123,16 +125,10 @@ namespace AppServerBridge
                 else
                     return ret1;
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
-                // Timeouts here reconnect and retry, unlike most other operations, which report
-                // Message instead.
-                InicializaServer();
-                object ret3 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (ret3 == null)
-                    return DBNull.Value;
-                else
-                    return ret3;
+                // The server may already have applied the delta, so it is not sent again.
+                throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
             {

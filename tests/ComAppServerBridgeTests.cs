@@ -113,6 +113,18 @@ namespace AppServerBridge.Tests
             host.Abort();
             var dropped = Assert.Throws<COMException>(() => bridge.Generic(new object[] { "a" }, out dataOut));
             Assert.Contains("El tiempo de inactividad ha sido superado", dropped.Message);
+
+            // A delta whose call timed out may already be applied, so it is not sent again.
+            host = AppServer.Program.Start(port);
+            bridge.Set_Appserver("localhost", port.ToString());
+            LogIn();
+            host.Abort();
+            host = AppServer.Program.Start(port);
+            int errorCount;
+            object ownerData = null;
+            var timedOut = Assert.Throws<COMException>(
+                () => bridge.AS_ApplyUpdates("Pedidos", "1;Ana", 0, out errorCount, ref ownerData));
+            Assert.Contains("El tiempo de inactividad ha sido superado", timedOut.Message);
         }
 
         [Fact]
