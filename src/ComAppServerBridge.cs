@@ -91,7 +91,7 @@ namespace AppServerBridge
         }
 
 
-    #region “IAppServer Members”
+    #region "IAppServer Members"
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -112,7 +112,7 @@ namespace AppServerBridge
                 // FaultException derives from CommunicationException, so this clause must stay
                 // above the CommunicationException clause or server faults would trigger a
                 // reconnect.
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
             }
             catch (CommunicationException)
             {
@@ -170,7 +170,7 @@ namespace AppServerBridge
             }
             catch (FaultException e)
             {
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
             }
             catch (CommunicationException)
             {
@@ -214,7 +214,7 @@ namespace AppServerBridge
             }
             catch (FaultException e)
             {
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
             }
             catch (CommunicationException)
             {
@@ -242,7 +242,7 @@ namespace AppServerBridge
             }
             catch (FaultException e)
             {
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
             }
             catch (CommunicationException)
             {
@@ -268,7 +268,7 @@ namespace AppServerBridge
             }
             catch (FaultException e)
             {
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
             }
             catch (CommunicationException)
             {
@@ -294,7 +294,7 @@ namespace AppServerBridge
             }
             catch (FaultException e)
             {
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
             }
             catch (CommunicationException)
             {
@@ -324,7 +324,7 @@ namespace AppServerBridge
             }
             catch (FaultException e)
             {
-                throw new COMException(e.Message); ;
+                throw new COMException(e.Message);
             }
             catch (CommunicationException e)
             {
@@ -407,7 +407,7 @@ namespace AppServerBridge
             {
 
                 object[] pParYes;
-                int result = com.Generic(p1, out pParYes); ;
+                int result = com.Generic(p1, out pParYes);
                 pDataOUT = pParYes;
                 return result;
 
