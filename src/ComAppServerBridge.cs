@@ -119,11 +119,11 @@ namespace AppServerBridge
                 // The retry happens once and is not guarded. A second failure propagates as a raw
                 // .NET exception rather than a COMException.
                 InicializaServer();
-                object ret1 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (ret1 == null)
+                ret = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (ret == null)
                     return DBNull.Value;
                 else
-                    return ret1;
+                    return ret;
             }
             catch (TimeoutException e)
             {
@@ -175,16 +175,16 @@ namespace AppServerBridge
             catch (CommunicationException)
             {
                 InicializaServer();
-                object ret1 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref p1, ref OwnerData);
+                ret = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref p1, ref OwnerData);
                 Params = "";
-                return ret1;
+                return ret;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object ret3 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref p1, ref OwnerData);
+                ret = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref p1, ref OwnerData);
                 Params = "";
-                return ret3;
+                return ret;
             }
             catch (Exception e)
             {
@@ -590,18 +590,18 @@ namespace AppServerBridge
             catch (CommunicationException)
             {
                 InicializaServer();
-                object[] pPar1 = (object[])pDataIN;
-                int Resultado1 = com.EjecutarSQL(pPar1, out pPar1, out pStError);
-                pDataOUT = pPar1;
-                return Resultado1;
+                pPar = (object[])pDataIN;
+                Resultado = com.EjecutarSQL(pPar, out pPar, out pStError);
+                pDataOUT = pPar;
+                return Resultado;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object[] pPar3 = (object[])pDataIN;
-                int Resultado3 = com.EjecutarSQL(pPar3, out pPar3, out pStError);
-                pDataOUT = pPar3;
-                return Resultado3;
+                pPar = (object[])pDataIN;
+                Resultado = com.EjecutarSQL(pPar, out pPar, out pStError);
+                pDataOUT = pPar;
+                return Resultado;
             }
             catch (Exception e)
             {
