@@ -360,10 +360,9 @@ namespace AppServerBridge
                 g_data_in = p_data_in;
                 // The login data must be an object[]; any other type fails with
                 // InvalidCastException and comes back as a COMException.
-                object[] pParNo = (object[])p_data_in;                                                                                          
-                object[] pParYes;
-                vlReturn = com.ProgramLogin(pParNo, out pParYes, out p_txtError);
-                p_data_out = pParYes;
+                object[] pParOut;
+                vlReturn = com.ProgramLogin((object[])p_data_in, out pParOut, out p_txtError);
+                p_data_out = pParOut;
                 return vlReturn;
             }
 
@@ -406,9 +405,9 @@ namespace AppServerBridge
             try
             {
 
-                object[] pParYes;
-                int result = com.Generic(p1, out pParYes);
-                pDataOUT = pParYes;
+                object[] pParOut;
+                int result = com.Generic(p1, out pParOut);
+                pDataOUT = pParOut;
                 return result;
 
             }
@@ -487,10 +486,9 @@ namespace AppServerBridge
         {
             try
             {
-                object[] pParNo = (object[])pArrPrograma;
-                object[] pParYes;
-                com.BuscarPathProgramaArreglo(pParNo, pStParams, pStTipUsua, pStCodUsua, out pParYes);
-                pDataOUT = pParYes;
+                object[] pParOut;
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pParOut);
+                pDataOUT = pParOut;
             }
             catch (FaultException e)
             {
@@ -515,9 +513,7 @@ namespace AppServerBridge
         {
             try
             {
-                object[] pPar = (object[])pDataIN;
-                int vlReturn = com.GenerarRMT(pPar);
-                return vlReturn;
+                return com.GenerarRMT((object[])pDataIN);
 
             }
             catch (FaultException e)
@@ -543,8 +539,7 @@ namespace AppServerBridge
         {
             try
             {
-                object[] p1 = (object[])pDataIN;
-                com.AsignaEmpresa(p1);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException e)
             {
